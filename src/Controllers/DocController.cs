@@ -52,6 +52,7 @@ namespace Caltanix.Controllers
             doc.id_doc_cab = idcabecera;
             doc.tipo_doc = "COT";
             doc.cod_documento = coddocumento;
+            doc.descripcion = descripcion;
             doc.fecha = fecha.ToShortDateString();
             doc.clsPersona.identificacion = idcliente;
             doc.clsPersona.nombres_completos = nombre;
