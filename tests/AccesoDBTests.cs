@@ -10,7 +10,7 @@ namespace Caltanix.Tests
     // Pruebas de la capa de datos contra la base PostgreSQL que prepara run.sh.
     public class AccesoDBTests
     {
-        static string Nuevo()
+        internal static string Nuevo()
         {
             return Guid.NewGuid().ToString("N").Substring(0, 10);
         }

@@ -36,11 +36,6 @@ namespace Caltanix.Tests
             return await r.Content.ReadAsStringAsync();
         }
 
-        static string Nuevo()
-        {
-            return Guid.NewGuid().ToString("N").Substring(0, 10);
-        }
-
         [Fact]
         public async Task IngresoMuestraElMenu()
         {
@@ -61,8 +56,8 @@ namespace Caltanix.Tests
             Assert.Equal("/Login/Sesion", r.RequestMessage.RequestUri.AbsolutePath);
 
             string msg = "";
-            var activo = new clsProducto { nombre = Nuevo(), precio = 1 };
-            var inactivo = new clsProducto { nombre = Nuevo(), precio = 1 };
+            var activo = new clsProducto { nombre = AccesoDBTests.Nuevo(), precio = 1 };
+            var inactivo = new clsProducto { nombre = AccesoDBTests.Nuevo(), precio = 1 };
             clsAccesoDB.ModificaCreaProducto(activo, ref msg);
             clsAccesoDB.ModificaCreaProducto(inactivo, ref msg);
             clsAccesoDB.EliminaActivaProducto(inactivo.id_producto, ref msg);
@@ -77,8 +72,8 @@ namespace Caltanix.Tests
             var cliente = await ConSesion();
             var cab = new Dictionary<string, string>
             {
-                { "idcabecera", "0" }, { "coddocumento", Nuevo() }, { "fecha", "2026-12-13" }, { "descripcion", "Obra norte" },
-                { "idcliente", Nuevo() }, { "nombre", "Rosa" }, { "email", "rosa@x.ec" }, { "telefono", "099" }, { "direccion", "Quito" },
+                { "idcabecera", "0" }, { "coddocumento", AccesoDBTests.Nuevo() }, { "fecha", "2026-12-13" }, { "descripcion", "Obra norte" },
+                { "idcliente", AccesoDBTests.Nuevo() }, { "nombre", "Rosa" }, { "email", "rosa@x.ec" }, { "telefono", "099" }, { "direccion", "Quito" },
                 { "subtotal", "8.5" }, { "descuento", "0" }, { "iva", "1.02" }, { "total", "9.52" }
             };
             var id = await Enviar(cliente, "Doc/GuardarCab", cab);
@@ -101,9 +96,9 @@ namespace Caltanix.Tests
         public async Task PrecioYCliente()
         {
             string msg = "";
-            var prod = new clsProducto { nombre = Nuevo(), precio = 3.75m };
+            var prod = new clsProducto { nombre = AccesoDBTests.Nuevo(), precio = 3.75m };
             clsAccesoDB.ModificaCreaProducto(prod, ref msg);
-            var per = new clsPersona { identificacion = Nuevo(), nombre = "Juan", email = "juan@x.ec" };
+            var per = new clsPersona { identificacion = AccesoDBTests.Nuevo(), nombre = "Juan", email = "juan@x.ec" };
             clsAccesoDB.IngresoCliente(ref per, ref msg);
 
             var cliente = Cliente();
