@@ -76,10 +76,13 @@ namespace Caltanix.Tests
                 { "idcliente", AccesoDBTests.Nuevo() }, { "nombre", "Rosa" }, { "email", "rosa@x.ec" }, { "telefono", "099" }, { "direccion", "Quito" },
                 { "subtotal", "8.5" }, { "descuento", "0" }, { "iva", "1.02" }, { "total", "9.52" }
             };
+            Assert.Equal("Sesion no valida", await Enviar(Cliente(), "Doc/GuardarCab", cab));
             var id = await Enviar(cliente, "Doc/GuardarCab", cab);
             Assert.Matches("^[0-9]+$", id);
             Assert.Equal("ok", await Enviar(cliente, "Doc/GuardarDetalle", new Dictionary<string, string>
                 { { "idCab", id }, { "idDet", "1" }, { "prod", "1" }, { "precio", "8.5" } }));
+            Assert.Equal("Sesion no valida", await Enviar(Cliente(), "Doc/GuardarDetalle", new Dictionary<string, string>
+                { { "idCab", id }, { "idDet", "2" }, { "prod", "1" }, { "precio", "0" } }));
 
             var pagina = await Enviar(cliente, "Doc/Index", new Dictionary<string, string> { { "id_doc_cab", id } });
             Assert.Contains("Obra norte", pagina);
@@ -88,6 +91,13 @@ namespace Caltanix.Tests
             Assert.Contains("\"id_producto\":1,\"precio\":8.50", pagina);
 
             Assert.Equal("Codigo del Documento ya existe", await Enviar(cliente, "Doc/GuardarCab", cab));
+            cab["coddocumento"] = AccesoDBTests.Nuevo();
+            cab["descripcion"] = new string('d', 250);
+            Assert.DoesNotMatch("^[0-9]+$", await Enviar(cliente, "Doc/GuardarCab", cab));
+            cab["descripcion"] = "Obra sur";
+            cab["idcliente"] = AccesoDBTests.Nuevo();
+            cab["nombre"] = new string('n', 150);
+            Assert.DoesNotMatch("^[0-9]+$", await Enviar(cliente, "Doc/GuardarCab", cab));
             pagina = await Enviar(cliente, "Doc/Index", new Dictionary<string, string> { { "id_doc_cab", "999999" } });
             Assert.Contains("No existe el Documento con Id: 999999", pagina);
         }
@@ -103,7 +113,9 @@ namespace Caltanix.Tests
 
             var cliente = Cliente();
             Assert.Equal("3.75", await cliente.GetStringAsync("Doc/Precio/" + prod.id_producto));
-            var json = await cliente.GetStringAsync("Doc/ConsultaCliente?identificacion=" + per.identificacion);
+            var url = "Doc/ConsultaCliente?identificacion=" + per.identificacion;
+            Assert.DoesNotContain("juan@x.ec", await cliente.GetStringAsync(url));
+            var json = await (await ConSesion()).GetStringAsync(url);
             Assert.Contains("\"email\":\"juan@x.ec\"", json);
         }
 

@@ -35,9 +35,16 @@ namespace Caltanix.Controllers
             clsDocumento_det cls = new clsDocumento_det();
             return View(cls);
         }
+        //Sesion iniciada y menu de documentos, como pide Index
+        private bool TienePermiso()
+        {
+            return Session["usuario"] != null && ((List<clsMenu>)Session["menu"]).Find(q => q.direccion == "/doc/index") != null;
+        }
         public string GuardarCab(int idcabecera, string coddocumento, DateTime fecha, string descripcion,
             string idcliente, string nombre, string email, string telefono, string direccion, decimal subtotal, decimal descuento, decimal iva, decimal total)
         {
+            if (!TienePermiso())
+                return "Sesion no valida";
             string error = "";
             clsDocumento_cab doc = new clsDocumento_cab();
             clsPersona per = new clsPersona();
@@ -46,7 +53,8 @@ namespace Caltanix.Controllers
             per.email = email;
             per.telefono = telefono;
             per.direccion = direccion;
-            clsAccesoDB.IngresoCliente(ref per, ref error);
+            if (!clsAccesoDB.IngresoCliente(ref per, ref error))
+                return error;
 
             doc.clsPersona.id_persona = per.id_persona;
             doc.id_doc_cab = idcabecera;
@@ -71,6 +79,8 @@ namespace Caltanix.Controllers
         }
         public string GuardarDetalle(int idCab, int idDet, int prod, decimal precio)
         {
+            if (!TienePermiso())
+                return "Sesion no valida";
             string err = "ok";
             clsAccesoDB.IngresoDet(new clsDocumento_det() { id_doc_cab = idCab, id_doc_det = idDet, id_producto = prod, precio = precio }, ref err);
             return err;
@@ -122,6 +132,8 @@ namespace Caltanix.Controllers
 
         public string ConsultaCliente(string identificacion)
         {
+            if (!TienePermiso())
+                return "Sesion no valida";
             return clsConfiguracion.JsonString(clsAccesoDB.ConsultaPersona(0, identificacion), true);
         }
     }

@@ -150,7 +150,7 @@ namespace Caltanix.Models
             }
             catch (Exception ex)
             {
-
+                msg = ex.Message;
                 return false;
             }
         }
@@ -341,7 +341,7 @@ namespace Caltanix.Models
 
                 var con1 = from q in contexto.evento
                           join w in contexto.usuario on q.id_usuario equals w.id_usuario
-                          where (q.estado != "I" && q.id_evento < (siguiente == 0 ? 99999 : siguiente))
+                          where (q.estado != "I" && (siguiente == 0 || q.id_evento < siguiente))
                           orderby q.id_evento descending
                           select new { q, w.nombre_usuario };
                 foreach (var c in con1.Take(5).ToList())
@@ -699,6 +699,7 @@ namespace Caltanix.Models
             catch (Exception ex)
             {
                 msg = ex.Message;
+                cls.error = ex.Message;
                 return false;
             }
 
