@@ -120,8 +120,7 @@ namespace Caltanix.Models
                 }
                 catch(Exception ex) { }
                 
-                var val = new clsPersona();
-                val = user.clsPersona;
+                var val = user.clsPersona;
                 if (IngresoPersona(ref val, ref msg))
                 {
                     using (var con = new DBEntity())
