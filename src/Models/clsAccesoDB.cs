@@ -18,9 +18,9 @@ namespace Caltanix.Models
                 var usua = user.nombre_usuario;
                 var contra = Encoding.UTF8.GetBytes(user.contrasenaString);
 
-                var prod = new DBEntity();
+                var contexto = new DBEntity();
 
-                var consulta = from q in prod.usuario
+                var consulta = from q in contexto.usuario
                                where (q.nombre_usuario == usua && q.contrasena == contra && q.estado != "I")
                                select q;
                 if (consulta.Count() == 0)
@@ -30,7 +30,7 @@ namespace Caltanix.Models
                 var sel = consulta.First();
                 try
                 {
-                    var consulta1 = (from q in prod.persona
+                    var consulta1 = (from q in contexto.persona
                                      where q.id_persona == sel.persona
                                      select q).FirstOrDefault();
                     user.clsPersona.apellido = consulta1.apellido;
@@ -67,10 +67,10 @@ namespace Caltanix.Models
             {
                 var mail = user.clsPersona.email;
 
-                var prod = new DBEntity();
+                var contexto = new DBEntity();
 
-                var consulta = from q in prod.persona
-                               join w in prod.usuario on q.id_persona equals w.persona
+                var consulta = from q in contexto.persona
+                               join w in contexto.usuario on q.id_persona equals w.persona
                                where (q.email == mail)
                                select w;
                 if (consulta.Count() == 0)
