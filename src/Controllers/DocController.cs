@@ -15,7 +15,7 @@ namespace Caltanix.Controllers
         {
             if (Session["usuario"] == null)
                 return RedirectToAction("Sesion", "Login");
-            if (((List<clsMenu>)Session["menu"]).Find(q => q.direccion == "/doc/index") == null)
+            if (!TienePermiso())
                 return null;
 
             clsDocumento_cab cls = new clsDocumento_cab();
@@ -35,7 +35,7 @@ namespace Caltanix.Controllers
             clsDocumento_det cls = new clsDocumento_det();
             return View(cls);
         }
-        //Sesion iniciada y menu de documentos, como pide Index
+        //Sesion iniciada y menu de documentos
         private bool TienePermiso()
         {
             return Session["usuario"] != null && ((List<clsMenu>)Session["menu"]).Find(q => q.direccion == "/doc/index") != null;
